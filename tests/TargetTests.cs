@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Valve.VR;
+using Valve.VR.Extras;
+using Xunit;
+
+/// <summary>
+/// Jobs 2-5: the four kinds of target, spawned by the spawner and hit through the laser.
+/// </summary>
+public class TargetTests : GameTest
+{
+    [Fact]
+    public void PressTargetScoresOnClickWithHapticsAndMissesWhenLeft()
+    {
+        Load();
+        scene.spawner.Center_center_press();
+        Engine.Step();
+        List<GameObject> targets = Targets();
+        Animator ring = targets[1].transform.GetChild(0).GetComponent<Animator>();
+        Assert.True(ring.GetBool("PlayAnimation"));
+
+        Click(targets[0]);
+        Engine.Step();
+        Assert.Equal(100, scene.scoreManager.scoreLevel1);
+        Assert.Single(SteamVR_Actions.default_Haptic.pulses);
+        Assert.Equal(1, Clones("particle_clicked"));
+        Assert.True(targets[0] == null);
+
+        Engine.Run(2f);
+        Assert.False(ring.GetBool("PlayAnimation"));
+        Assert.True(targets[1] == null);
+        Assert.Equal(1, Clones("particle_death"));
+        Assert.Equal(100, scene.scoreManager.scoreLevel1);
+        Assert.Equal(50f, scene.scoreManager.percentageLevel1);
+    }
+
+    [Fact]
+    public void ArrowTargetPlaysItsAnimationDropsTheArrowThenBursts()
+    {
+        Load();
+        scene.spawner.ButtonTwo();
+        Engine.Step();
+        GameObject target = Targets()[0];
+        GameObject arrow = target.transform.GetChild(0).gameObject;
+
+        Click(target);
+        Assert.Equal(150, scene.scoreManager.scoreLevel1);
+        Assert.True(target.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Button_1_anim"));
+        Engine.Run(0.25f);
+        Assert.False(arrow == null);
+        Engine.Run(0.05f);
+        Assert.True(arrow == null);
+        Assert.Equal(0, Clones("particle_clicked"));
+        Engine.Run(0.8f);
+        Assert.Equal(1, Clones("particle_clicked"));
+        Assert.True(target == null);
+    }
+
+    [Fact]
+    public void MultiPressTargetGrowsWithEachPressAndScoresAtTheLast()
+    {
+        Load();
+        Engine.Run(1f);
+        scene.spawner.Press20();
+        Engine.Step();
+        GameObject target = Targets()[0];
+
+        for (int press = 1; press < 10; press++)
+        {
+            Click(target);
+            Engine.Run(0.15f);
+        }
+        Assert.Equal(Mathf.Lerp(0.8f, 1.3f, 0.9f), target.transform.localScale.x, 4);
+        Assert.Equal(0, scene.scoreManager.scoreLevel1);
+
+        Click(target);
+        Engine.Step();
+        Assert.Equal(300, scene.scoreManager.scoreLevel1);
+        Assert.Single(SteamVR_Actions.default_Haptic.pulses);
+        Assert.Equal(1, Clones("particle_clicked"));
+        Assert.True(target == null);
+    }
+
+    [Fact]
+    public void MultiPressTargetIgnoresAPressInsideItsCooldown()
+    {
+        Load();
+        Engine.Run(1f);
+        scene.spawner.Press20();
+        Engine.Step();
+        GameObject target = Targets()[0];
+
+        Click(target);
+        Click(target);
+        Assert.Equal(Mathf.Lerp(0.8f, 1.3f, 0.1f), target.transform.localScale.x, 4);
+        Engine.Run(0.1f);
+        Click(target);
+        Assert.Equal(Mathf.Lerp(0.8f, 1.3f, 0.2f), target.transform.localScale.x, 4);
+    }
+
+    [Fact]
+    public void HoverTargetScoresOnceWhenTheLaserEnters()
+    {
+        Load();
+        scene.spawner.HoverSideCenter();
+        Engine.Step();
+        GameObject target = Targets()[0];
+        PointerEventArgs e = new PointerEventArgs { target = target.transform };
+
+        scene.laser.OnPointerIn(e);
+        scene.laser.OnPointerIn(e);
+        Assert.Equal(50, scene.scoreManager.scoreLevel1);
+        Assert.Equal(2, SteamVR_Actions.default_Haptic.pulses.Count);
+        Assert.Equal(1, Clones("particle_clicked"));
+        Engine.Step();
+        Assert.True(target == null);
+    }
+
+    [Fact]
+    public void EveryKindOfTargetLeftAloneIsAMiss()
+    {
+        Load();
+        Engine.Run(1f);
+        scene.spawner.ButtonTwo();
+        scene.spawner.Press20();
+        scene.spawner.HoverSideCenter();
+        scene.spawner.Center_center_press();
+        Engine.Step();
+        GameObject multiPress = Targets()[1];
+        Click(multiPress);
+        Engine.Run(0.2f);
+        Click(multiPress);
+
+        Engine.Run(4f);
+        Assert.Empty(Targets());
+        Assert.Equal(6, Clones("particle_death"));
+        Assert.Equal(0, scene.scoreManager.scoreLevel1);
+
+        scene.spawner.HoverSideCenter();
+        Engine.Step();
+        Click(Targets()[0]);
+        Assert.Equal(50, scene.scoreManager.scoreLevel1);
+        Assert.Equal(100f / 8, scene.scoreManager.percentageLevel1, 3);
+    }
+}
