@@ -85,11 +85,12 @@ public class GameScene
         quitButton = MakeButton("Quit", menu.transform);
         quitButton.GetComponent<Button>().onClick.AddListener(quitButton.AddComponent<AppCloser>().CloseApp);
 
-        head = Make("Head", null);
+        GameObject rig = Make("Camera Rig", null);
+        head = Make("Head", rig.transform);
         head.AddComponent<restrictHMD>();
         head.AddComponent<TrackedPoseDriver>();
         head.AddComponent<DisableTrackedPoseDriver>();
-        laser = Make("Controller", null).AddComponent<lasers>();
+        laser = Make("Controller", rig.transform).AddComponent<lasers>();
 
         MakeParticles("Particle Death", "particle_death");
         MakeParticles("Particle Clicked", "particle_clicked");

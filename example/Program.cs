@@ -57,14 +57,14 @@ public static class Program
     {
         if (words.Length == 2 && (words[0] == "play" || words[0] == "idle") && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
         {
-            Dictionary<GameObject, bool> seen = new Dictionary<GameObject, bool>();
+            HashSet<GameObject> seen = new HashSet<GameObject>();
             for (int i = 0; i < Mathf.CeilToInt(seconds / Engine.FrameTime); i++)
             {
                 Engine.Step();
                 foreach (GameObject target in Standing())
                 {
                     // A target is pointed at from the frame after it appears, once its Start has run.
-                    if (words[0] == "play" && !seen.TryAdd(target, true))
+                    if (words[0] == "play" && !seen.Add(target))
                     {
                         Point(target);
                     }
@@ -72,10 +72,11 @@ public static class Program
             }
             return;
         }
-        GameObject button = Button(words);
+        List<GameObject> buttons = Buttons(string.Join(' ', words)).ToList();
+        GameObject button = buttons.FirstOrDefault(b => b.activeInHierarchy);
         if (button == null)
         {
-            Console.WriteLine("no open panel has the button for: " + string.Join(' ', words));
+            Console.WriteLine(buttons.Count == 0 ? "unknown command: " + string.Join(' ', words) : "that button is not on an open panel");
             return;
         }
         Point(button);
@@ -83,12 +84,11 @@ public static class Program
     }
 
     /// <summary>
-    /// The button a command names, if it is on an open panel.
+    /// The buttons a command may name, one on each level for a level's panels; none if unknown.
     /// </summary>
-    private static GameObject Button(string[] words)
+    private static IEnumerable<GameObject> Buttons(string command)
     {
-        string command = string.Join(' ', words);
-        IEnumerable<GameObject> buttons = command switch
+        return command switch
         {
             "music" => new[] { scene.musicButton },
             "quit" => new[] { scene.quitButton },
@@ -100,7 +100,6 @@ public static class Program
             "done" => scene.levels.Select(l => l.doneButton),
             _ => Enumerable.Range(1, 5).Where(n => command == "level " + n).Select(n => scene.levelButtons[n - 1])
         };
-        return buttons.FirstOrDefault(b => b.activeInHierarchy);
     }
 
     /// <summary>

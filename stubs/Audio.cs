@@ -148,7 +148,6 @@ namespace UnityEngine
         {
             if (playOnAwake && enabled)
             {
-                Stop();
                 Play();
             }
         }
