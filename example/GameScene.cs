@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SpatialTracking;
 using UnityEngine.UI;
 using UnityEngine.Video;
+using Valve.VR.Extras;
 
 /// <summary>
 /// The game's one scene, built in code as the editor's scene would hold it: every object is made
@@ -124,6 +126,39 @@ public class GameScene
         {
             gameObject.SetActive(true);
         }
+    }
+
+    /// <summary>
+    /// The laser enters the target, clicks it unless it reacts to hover alone, and leaves.
+    /// </summary>
+    public void Point(GameObject target)
+    {
+        PointerEventArgs e = new PointerEventArgs { target = target.transform };
+        laser.OnPointerIn(e);
+        if (!target.CompareTag("ButtonUI_hover"))
+        {
+            laser.OnPointerClick(e);
+        }
+        laser.OnPointerOut(e);
+    }
+
+    /// <summary>
+    /// The spawned targets still shown.
+    /// </summary>
+    public List<GameObject> Standing()
+    {
+        return Enumerable.Range(0, targets.transform.childCount)
+            .Select(i => targets.transform.GetChild(i).gameObject)
+            .Where(t => t.activeInHierarchy)
+            .ToList();
+    }
+
+    /// <summary>
+    /// How many of a stars parent's stars are lit.
+    /// </summary>
+    public static int Lit(GameObject stars)
+    {
+        return Enumerable.Range(0, stars.transform.childCount).Count(i => stars.transform.GetChild(i).gameObject.activeSelf);
     }
 
     /// <summary>

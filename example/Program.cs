@@ -5,7 +5,6 @@ using System.Linq;
 using NAudio.Wave;
 using TMPro;
 using UnityEngine;
-using Valve.VR.Extras;
 
 /// <summary>
 /// The host's part: builds the scene, plays the WAV as every song, and turns typed lines into the
@@ -61,12 +60,12 @@ public static class Program
             for (int i = 0; i < Mathf.CeilToInt(seconds / Engine.FrameTime); i++)
             {
                 Engine.Step();
-                foreach (GameObject target in Standing())
+                foreach (GameObject target in scene.Standing())
                 {
                     // A target is pointed at from the frame after it appears, once its Start has run.
                     if (words[0] == "play" && !seen.Add(target))
                     {
-                        Point(target);
+                        scene.Point(target);
                     }
                 }
             }
@@ -79,7 +78,7 @@ public static class Program
             Console.WriteLine(buttons.Count == 0 ? "unknown command: " + string.Join(' ', words) : "that button is not on an open panel");
             return;
         }
-        Point(button);
+        scene.Point(button);
         Engine.Step();
     }
 
@@ -100,28 +99,6 @@ public static class Program
             "done" => scene.levels.Select(l => l.doneButton),
             _ => Enumerable.Range(1, 5).Where(n => command == "level " + n).Select(n => scene.levelButtons[n - 1])
         };
-    }
-
-    /// <summary>
-    /// The laser enters the target, clicks it unless it reacts to hover alone, and leaves.
-    /// </summary>
-    private static void Point(GameObject target)
-    {
-        PointerEventArgs e = new PointerEventArgs { target = target.transform };
-        scene.laser.OnPointerIn(e);
-        if (!target.CompareTag("ButtonUI_hover"))
-        {
-            scene.laser.OnPointerClick(e);
-        }
-        scene.laser.OnPointerOut(e);
-    }
-
-    private static List<GameObject> Standing()
-    {
-        return Enumerable.Range(0, scene.targets.transform.childCount)
-            .Select(i => scene.targets.transform.GetChild(i).gameObject)
-            .Where(t => t.activeInHierarchy)
-            .ToList();
     }
 
     /// <summary>
@@ -152,12 +129,12 @@ public static class Program
         }
         foreach (GameObject stars in scene.menuStars.Concat(scene.levels.Select(l => l.starsParent)).Where(s => s.activeInHierarchy))
         {
-            int lit = Enumerable.Range(0, stars.transform.childCount).Count(i => stars.transform.GetChild(i).gameObject.activeSelf);
+            int lit = GameScene.Lit(stars);
             if (lit > 0)
             {
                 Console.WriteLine($"  {stars.transform.parent.name} {stars.name}: {new string('*', lit)}");
             }
         }
-        Console.WriteLine("targets standing: " + Standing().Count);
+        Console.WriteLine("targets standing: " + scene.Standing().Count);
     }
 }

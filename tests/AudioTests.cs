@@ -10,11 +10,6 @@ using Xunit;
 /// </summary>
 public class AudioTests : GameTest
 {
-    private static string Shown(GameObject panel, string name)
-    {
-        return Enumerable.Range(0, panel.transform.childCount).Select(i => panel.transform.GetChild(i)).First(t => t.name == name).GetComponent<TMPro.TMP_Text>().text;
-    }
-
     [Fact]
     public void TheClockShowsElapsedTotalAndRemainingTime()
     {
@@ -26,15 +21,15 @@ public class AudioTests : GameTest
         Slider slider = level.staticPanel.GetComponent<Slider>();
         Assert.Equal(75f, slider.maxValue);
         Assert.Equal(65.2f + Engine.FrameTime, slider.value, 3);
-        Assert.Equal("1:05", Shown(level.staticPanel, "Elapsed"));
-        Assert.Equal("1:15", Shown(level.staticPanel, "Total"));
-        Assert.Equal("65s", Shown(level.staticPanel, "Seconds"));
-        Assert.Equal("10s", Shown(level.staticPanel, "Remaining"));
+        Assert.Equal("1:05", Text(level.staticPanel, "Elapsed"));
+        Assert.Equal("1:15", Text(level.staticPanel, "Total"));
+        Assert.Equal("65s", Text(level.staticPanel, "Seconds"));
+        Assert.Equal("10s", Text(level.staticPanel, "Remaining"));
 
         Press(level.pauseButton);
-        Assert.Equal("1:05", Shown(level.staticPanel, "Elapsed"));
-        Assert.Equal("0s", Shown(level.staticPanel, "Seconds"));
-        Assert.Equal("0s", Shown(level.staticPanel, "Remaining"));
+        Assert.Equal("1:05", Text(level.staticPanel, "Elapsed"));
+        Assert.Equal("0s", Text(level.staticPanel, "Seconds"));
+        Assert.Equal("0s", Text(level.staticPanel, "Remaining"));
     }
 
     [Fact]
@@ -59,7 +54,7 @@ public class AudioTests : GameTest
     public void EachClickPlaysACopyOfTheSourceThatGoesWithItsClip()
     {
         Load();
-        Click(scene.levelButtons[0]);
+        scene.Point(scene.levelButtons[0]);
         scene.soundFX.PlaySoundButton();
         AudioSource[] copies = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.name == "Click Source(Clone)").ToArray();
         Assert.Equal(2, copies.Length);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using Valve.VR.Extras;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,29 +38,13 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// The laser enters the target, pulls the trigger and leaves.
-    /// </summary>
-    protected void Click(GameObject target)
-    {
-        PointerEventArgs e = new PointerEventArgs { target = target.transform };
-        scene.laser.OnPointerIn(e);
-        scene.laser.OnPointerClick(e);
-        scene.laser.OnPointerOut(e);
-    }
-
-    /// <summary>
     /// Clicks a button of the scene and runs the frame.
     /// </summary>
     protected void Press(GameObject button)
     {
         Assert.True(button.activeInHierarchy, button.name + " is not on an open panel");
-        Click(button);
+        scene.Point(button);
         Engine.Step();
-    }
-
-    protected List<GameObject> Targets()
-    {
-        return Enumerable.Range(0, scene.targets.transform.childCount).Select(i => scene.targets.transform.GetChild(i).gameObject).ToList();
     }
 
     protected static int Clones(string tag)
@@ -69,9 +52,12 @@ public abstract class GameTest : IDisposable
         return Resources.FindObjectsOfTypeAll<GameObject>().Count(o => o.CompareTag(tag) && o.name.EndsWith("(Clone)"));
     }
 
-    protected static int Lit(GameObject stars)
+    /// <summary>
+    /// The text of a panel's child of that name.
+    /// </summary>
+    protected static string Text(GameObject panel, string name)
     {
-        return Enumerable.Range(0, stars.transform.childCount).Count(i => stars.transform.GetChild(i).gameObject.activeSelf);
+        return Enumerable.Range(0, panel.transform.childCount).Select(i => panel.transform.GetChild(i)).First(t => t.name == name).GetComponent<TMPro.TMP_Text>().text;
     }
 
     /// <summary>

@@ -14,12 +14,12 @@ public class LevelTests : GameTest
         Press(scene.levelButtons[0]);
         GameScene.Level level = scene.levels[0];
         Engine.Run(4.4f);
-        Assert.Empty(Targets());
+        Assert.Empty(scene.Standing());
         Assert.Contains(level.bars, bar => bar.localScale.y != 1f);
 
         Engine.Run(2.2f);
-        Assert.Equal(scene.spawner.spawnPoints.Take(3).Select(p => p.position), Targets().Select(t => t.transform.position));
-        Assert.All(Targets(), t => Assert.StartsWith("Press Tutorial", t.name));
+        Assert.Equal(scene.spawner.spawnPoints.Take(3).Select(p => p.position), scene.Standing().Select(t => t.transform.position));
+        Assert.All(scene.Standing(), t => Assert.StartsWith("Press Tutorial", t.name));
         Assert.True(level.song.isPlaying);
         Assert.False(level.finishPanel.activeSelf);
 
@@ -35,12 +35,12 @@ public class LevelTests : GameTest
         Load(Tone(8));
         Press(scene.levelButtons[4]);
         Engine.Run(3.9f);
-        Assert.Empty(Targets());
+        Assert.Empty(scene.Standing());
 
         Engine.Run(0.2f);
-        Assert.Equal(new[] { 0, 2 }.Select(i => scene.spawner.spawnPoints_center_center[i].position), Targets().Select(t => t.transform.position));
+        Assert.Equal(new[] { 0, 2 }.Select(i => scene.spawner.spawnPoints_center_center[i].position), scene.Standing().Select(t => t.transform.position));
         Engine.Run(0.7f);
-        Assert.Equal(2, Targets().Count);
+        Assert.Equal(2, scene.Standing().Count);
     }
 
     [Fact]
@@ -50,14 +50,14 @@ public class LevelTests : GameTest
         Press(scene.levelButtons[0]);
         GameScene.Level level = scene.levels[0];
         Engine.Run(5f);
-        Click(Targets()[0]);
+        scene.Point(scene.Standing()[0]);
         Assert.Equal(100, scene.scoreManager.scoreLevel1);
 
         Press(level.pauseButton);
         float paused = level.song.time;
         Assert.False(level.song.isPlaying);
         Assert.True(level.pausePanel.activeSelf);
-        Assert.Empty(Targets());
+        Assert.Empty(scene.Standing());
         Engine.Run(1f);
         Assert.Equal(paused, level.song.time);
         Press(level.resumeButton);
@@ -74,7 +74,7 @@ public class LevelTests : GameTest
         Assert.Equal(0, scene.scoreManager.bestScoreLevel1);
 
         Engine.Run(5f);
-        Click(Targets()[0]);
+        scene.Point(scene.Standing()[0]);
         Engine.Run(3f);
         Assert.True(level.finishPanel.activeSelf);
         Press(level.againButton);
@@ -92,12 +92,12 @@ public class LevelTests : GameTest
         Press(scene.levelButtons[1]);
         scene.spawner.Center_center_press();
         Engine.Step();
-        Click(Targets()[0]);
+        scene.Point(scene.Standing()[0]);
         Engine.Step();
         Assert.Equal(1, Clones("particle_clicked"));
 
         Press(scene.levels[1].pauseButton);
         Assert.Equal(0, Clones("particle_clicked"));
-        Assert.Single(Targets());
+        Assert.Single(scene.Standing());
     }
 }

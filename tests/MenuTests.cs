@@ -53,8 +53,8 @@ public class MenuTests : GameTest
         scene.spawner.Center_center_press();
         scene.spawner.HoverSideCenter();
         Engine.Step();
-        GameObject press = Targets()[0];
-        GameObject hover = Targets()[2];
+        GameObject press = scene.Standing()[0];
+        GameObject hover = scene.Standing()[2];
         PointerEventArgs pressEvent = new PointerEventArgs { target = press.transform };
         PointerEventArgs hoverEvent = new PointerEventArgs { target = hover.transform };
         PointerEventArgs menuEvent = new PointerEventArgs { target = scene.levelButtons[0].transform };

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -14,9 +15,10 @@ public class ScoreTests : GameTest
         scene.spawner.Center_center_press();
         scene.spawner.ButtonTwo();
         Engine.Step();
+        List<GameObject> targets = scene.Standing();
         for (int i = 0; i < hits; i++)
         {
-            Click(Targets()[i]);
+            scene.Point(targets[i]);
         }
         Engine.Run(3f);
     }
@@ -39,7 +41,7 @@ public class ScoreTests : GameTest
         Assert.Equal(200f / 3, PlayerPrefs.GetFloat("BestPercent2"), 3);
         Assert.True(scene.bestTexts[1].gameObject.activeSelf);
         Assert.Equal("Best: 200", scene.bestTexts[1].text);
-        Assert.Equal(2, Lit(scene.menuStars[1]));
+        Assert.Equal(2, GameScene.Lit(scene.menuStars[1]));
         Assert.False(scene.bestTexts[0].gameObject.activeSelf);
 
         scene.scoreManager.ResetCurrentProgress();
@@ -64,7 +66,7 @@ public class ScoreTests : GameTest
             scene.scoreManager.AddScore(i < hits ? 10 : 0);
         }
         scene.scoreManager.SaveBestResult();
-        Assert.Equal(stars, Lit(scene.menuStars[0]));
+        Assert.Equal(stars, GameScene.Lit(scene.menuStars[0]));
     }
 
     [Fact]
@@ -147,30 +149,17 @@ public class ScoreTests : GameTest
         level.finishPanel.SetActive(true);
         Assert.Equal("Level 1 score: 200", Text(level.finishPanel, "Level Score"));
         Assert.Equal("Best: 200 (New!)", Text(level.finishPanel, "Best Score"));
-        Assert.Equal(1, Lit(level.starsParent));
+        Assert.Equal(1, GameScene.Lit(level.starsParent));
         Assert.True(level.finishPanel.transform.GetChild(2).GetComponent<ParticleSystem>().isPlaying);
         Engine.Run(0.3f);
-        Assert.Equal(2, Lit(level.starsParent));
+        Assert.Equal(2, GameScene.Lit(level.starsParent));
         Engine.Run(1f);
-        Assert.Equal(2, Lit(level.starsParent));
+        Assert.Equal(2, GameScene.Lit(level.starsParent));
 
         Press(level.againButton);
         PlayTargets(1);
         level.finishPanel.SetActive(true);
         Assert.Equal("Level 1 score: 100", Text(level.finishPanel, "Level Score"));
         Assert.Equal("Best: 200", Text(level.finishPanel, "Best Score"));
-    }
-
-    private static string Text(GameObject panel, string name)
-    {
-        for (int i = 0; i < panel.transform.childCount; i++)
-        {
-            Transform child = panel.transform.GetChild(i);
-            if (child.name == name)
-            {
-                return child.GetComponent<TMPro.TMP_Text>().text;
-            }
-        }
-        return null;
     }
 }

@@ -15,11 +15,11 @@ public class TargetTests : GameTest
         Load();
         scene.spawner.Center_center_press();
         Engine.Step();
-        List<GameObject> targets = Targets();
+        List<GameObject> targets = scene.Standing();
         Animator ring = targets[1].transform.GetChild(0).GetComponent<Animator>();
         Assert.True(ring.GetBool("PlayAnimation"));
 
-        Click(targets[0]);
+        scene.Point(targets[0]);
         Engine.Step();
         Assert.Equal(100, scene.scoreManager.scoreLevel1);
         Assert.Single(SteamVR_Actions.default_Haptic.pulses);
@@ -40,10 +40,10 @@ public class TargetTests : GameTest
         Load();
         scene.spawner.ButtonTwo();
         Engine.Step();
-        GameObject target = Targets()[0];
+        GameObject target = scene.Standing()[0];
         GameObject arrow = target.transform.GetChild(0).gameObject;
 
-        Click(target);
+        scene.Point(target);
         Assert.Equal(150, scene.scoreManager.scoreLevel1);
         Assert.True(target.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Button_1_anim"));
         Engine.Run(0.25f);
@@ -63,17 +63,17 @@ public class TargetTests : GameTest
         Engine.Run(1f);
         scene.spawner.Press20();
         Engine.Step();
-        GameObject target = Targets()[0];
+        GameObject target = scene.Standing()[0];
 
         for (int press = 1; press < 10; press++)
         {
-            Click(target);
+            scene.Point(target);
             Engine.Run(0.15f);
         }
         Assert.Equal(Mathf.Lerp(0.8f, 1.3f, 0.9f), target.transform.localScale.x, 4);
         Assert.Equal(0, scene.scoreManager.scoreLevel1);
 
-        Click(target);
+        scene.Point(target);
         Engine.Step();
         Assert.Equal(300, scene.scoreManager.scoreLevel1);
         Assert.Single(SteamVR_Actions.default_Haptic.pulses);
@@ -88,13 +88,13 @@ public class TargetTests : GameTest
         Engine.Run(1f);
         scene.spawner.Press20();
         Engine.Step();
-        GameObject target = Targets()[0];
+        GameObject target = scene.Standing()[0];
 
-        Click(target);
-        Click(target);
+        scene.Point(target);
+        scene.Point(target);
         Assert.Equal(Mathf.Lerp(0.8f, 1.3f, 0.1f), target.transform.localScale.x, 4);
         Engine.Run(0.1f);
-        Click(target);
+        scene.Point(target);
         Assert.Equal(Mathf.Lerp(0.8f, 1.3f, 0.2f), target.transform.localScale.x, 4);
     }
 
@@ -104,7 +104,7 @@ public class TargetTests : GameTest
         Load();
         scene.spawner.HoverSideCenter();
         Engine.Step();
-        GameObject target = Targets()[0];
+        GameObject target = scene.Standing()[0];
         PointerEventArgs e = new PointerEventArgs { target = target.transform };
 
         scene.laser.OnPointerIn(e);
@@ -126,19 +126,19 @@ public class TargetTests : GameTest
         scene.spawner.HoverSideCenter();
         scene.spawner.Center_center_press();
         Engine.Step();
-        GameObject multiPress = Targets()[1];
-        Click(multiPress);
+        GameObject multiPress = scene.Standing()[1];
+        scene.Point(multiPress);
         Engine.Run(0.2f);
-        Click(multiPress);
+        scene.Point(multiPress);
 
         Engine.Run(4f);
-        Assert.Empty(Targets());
+        Assert.Empty(scene.Standing());
         Assert.Equal(6, Clones("particle_death"));
         Assert.Equal(0, scene.scoreManager.scoreLevel1);
 
         scene.spawner.HoverSideCenter();
         Engine.Step();
-        Click(Targets()[0]);
+        scene.Point(scene.Standing()[0]);
         Assert.Equal(50, scene.scoreManager.scoreLevel1);
         Assert.Equal(100f / 8, scene.scoreManager.percentageLevel1, 3);
     }
