@@ -370,7 +370,7 @@ namespace UnityEngine
                     }
                     return arrayCopy;
                 case UnityEvent unityEvent:
-                    return unityEvent.Copy(target => copies.TryGetValue(target, out Object copy) ? copy : target);
+                    return unityEvent.Copy(target => (Object)Remap(target, copies));
                 default:
                     return value;
             }
