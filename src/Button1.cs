@@ -103,7 +103,7 @@ public class Button1 : MonoBehaviour
             ps.Play();
             // Particles launched by the target are removed only after the duration and then when
             // no particles remain alive.
-            StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
+            ScoreManager.Instance.StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
         }
     }
 

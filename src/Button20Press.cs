@@ -95,7 +95,7 @@ public class Button20Press : MonoBehaviour
             ps.Clear();
             ps.Stop();
             ps.Play();
-            StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
+            ScoreManager.Instance.StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
         }
     }
 

@@ -65,7 +65,7 @@ public class DeleteOnHover : MonoBehaviour
             ps.Clear();
             ps.Stop();
             ps.Play();
-            StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
+            ScoreManager.Instance.StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
         }
     }
 

@@ -100,9 +100,9 @@ public class PressButton : MonoBehaviour
             ps.Clear(); // Clear any previous particles
             ps.Stop();  // Stop the particle system to ensure a clean start
             ps.Play();
-            // The coroutine runs on this button, so it stops when the button is destroyed right
-            // after.
-            StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
+            // The coroutine runs on ScoreManager, so it outlives this button, which is destroyed
+            // right after.
+            ScoreManager.Instance.StartCoroutine(DestroyAfterPlaying(particle, ps.main.duration));
         }
     }
 

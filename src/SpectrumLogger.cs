@@ -95,7 +95,8 @@ public class SpectrumLogger : MonoBehaviour
     }
 
     /// <summary>
-    /// The writer is flushed only here, so lines written before an unclean exit can be lost.
+    /// The writer is flushed only here and at destroy, so lines written before an unclean exit can
+    /// be lost.
     /// </summary>
     void OnApplicationQuit()
     {
@@ -104,6 +105,17 @@ public class SpectrumLogger : MonoBehaviour
             writer.Flush();
             writer.Close();
             Debug.Log("Spectrum data saved");
+        }
+    }
+
+    /// <summary>
+    /// Closes the file when the logger goes before quitting; after OnApplicationQuit it does nothing.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (writer != null)
+        {
+            writer.Close();
         }
     }
 }

@@ -263,7 +263,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Removes an object: a GameObject with its children, components and their coroutines.
+        /// Removes an object: a GameObject with its children, components and their coroutines; the
+        /// scripts that woke get OnDestroy.
         /// </summary>
         private static void DestroyNow(Object target)
         {
@@ -280,6 +281,10 @@ namespace UnityEngine
                 }
                 foreach (Component component in gameObject.components)
                 {
+                    if (component is MonoBehaviour behaviour && behaviour.awoken)
+                    {
+                        Call(behaviour, "OnDestroy");
+                    }
                     component.destroyed = true;
                     coroutines.RemoveAll(c => ReferenceEquals(c.owner, component));
                 }

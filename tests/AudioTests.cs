@@ -82,12 +82,21 @@ public class AudioTests : GameTest
             Press(scene.levels[0].pauseButton);
             Engine.Run(1f);
             Press(scene.levels[0].menuButton);
+            Press(scene.levelButtons[1]);
+            Engine.Run(1f);
+            Press(scene.levels[1].pauseButton);
+            Press(scene.levels[1].menuButton);
+            UnityEngine.Object.Destroy(scene.levels[1].root);
+            Engine.Step();
             Press(scene.quitButton);
         }
         finally
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", null);
         }
+
+        // A logger destroyed while the game runs has written out its lines too.
+        Assert.InRange(File.ReadAllLines(Path.Combine(folder, "spectrum_level2.txt")).Length - 1, 8, 10);
 
         string[] lines = File.ReadAllLines(Path.Combine(folder, "spectrum_level1.txt"));
         Assert.StartsWith("Time\tBand1(x10)", lines[0]);

@@ -30,6 +30,8 @@ public class TargetTests : GameTest
         Assert.False(ring.GetBool("PlayAnimation"));
         Assert.True(targets[1] == null);
         Assert.Equal(1, Clones("particle_death"));
+        // The click's particles are gone once played, although their target went at once.
+        Assert.Equal(0, Clones("particle_clicked"));
         Assert.Equal(100, scene.scoreManager.scoreLevel1);
         Assert.Equal(50f, scene.scoreManager.percentageLevel1);
     }
@@ -120,6 +122,8 @@ public class TargetTests : GameTest
     public void EveryKindOfTargetLeftAloneIsAMiss()
     {
         Load();
+        ParticleSystem.MainModule burst = GameObject.FindWithTag("particle_death").GetComponent<ParticleSystem>().main;
+        burst.duration = 5f;
         Engine.Run(1f);
         scene.spawner.ButtonTwo();
         scene.spawner.Press20();
@@ -135,6 +139,8 @@ public class TargetTests : GameTest
         Assert.Empty(scene.Standing());
         Assert.Equal(6, Clones("particle_death"));
         Assert.Equal(0, scene.scoreManager.scoreLevel1);
+        Engine.Run(5f);
+        Assert.Equal(0, Clones("particle_death"));
 
         scene.spawner.HoverSideCenter();
         Engine.Step();
