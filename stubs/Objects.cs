@@ -256,8 +256,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Base of the game's scripts; Engine finds their Awake, OnEnable, Start, Update, LateUpdate and
-    /// OnApplicationQuit by name.
+    /// Base of the game's scripts; Engine finds their Awake, OnEnable, Start, Update, LateUpdate,
+    /// OnApplicationQuit and OnDestroy by name.
     /// </summary>
     public class MonoBehaviour : Behaviour
     {
