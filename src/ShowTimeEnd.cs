@@ -16,11 +16,11 @@ public class ShowTimeEnd : MonoBehaviour
     {
         if (audioSource != null && audioSource.clip != null && audioSource.isPlaying)
         {
-            // Get the current time from the audio source
-            int timeElapsed = Mathf.CeilToInt(audioSource.clip.length - audioSource.time);
+            // Get the time left in the clip from the audio source
+            int timeRemaining = Mathf.CeilToInt(audioSource.clip.length - audioSource.time);
 
-            // Update the UI text element to show the current time
-            gameClockDisplay.text = timeElapsed.ToString() + "s";
+            // Update the UI text element to show the time left
+            gameClockDisplay.text = timeRemaining.ToString() + "s";
         }
         else
         {
