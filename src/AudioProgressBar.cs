@@ -24,10 +24,8 @@ public class AudioProgressBar : MonoBehaviour
             progressSlider.value = audioSource.time;
 
             // Update the time text
-            string currentTime = FormatTime(audioSource.time);
-            string AllTime = FormatTime(audioSource.clip.length);
-            timeText.text = currentTime;
-            allTimeText.text = AllTime;
+            timeText.text = FormatTime(audioSource.time);
+            allTimeText.text = FormatTime(audioSource.clip.length);
         }
     }
 

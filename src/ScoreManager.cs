@@ -205,8 +205,6 @@ public class ScoreManager : MonoBehaviour
     public void SaveBestResult()
     {
         float totalPercentage = GetLevelPercentage();
-        // Not used below; stars are recomputed from the percentage wherever they are shown.
-        int newStarCount = CalculateStarCount(totalPercentage);
 
         bool scoreUpdated = false;
 

@@ -36,8 +36,7 @@ public class SoundFXManager : MonoBehaviour
             audioSource.clip = audioclip;
             audioSource.volume = volume;
             audioSource.Play();
-            float clipLenght = audioSource.clip.length;
-            Destroy(audioSource.gameObject, clipLenght);
+            Destroy(audioSource.gameObject, audioSource.clip.length);
 
         }
         else
