@@ -73,8 +73,8 @@ class AudioBasedSpawner2 : MonoBehaviour
             // line must be a valid index into spawnPoints.
             Transform spawnPointTransform = spawnPoints[line];
 
-            Vector3 playerToSpawn = new Vector3(0.3f*i, 0f, 0f);
-            Vector3 spawnPosition = spawnPointTransform.position+playerToSpawn; // Use the spawn point's position       
+            Vector3 offset = new Vector3(0.3f*i, 0f, 0f);
+            Vector3 spawnPosition = spawnPointTransform.position+offset; // Use the spawn point's position       
             
             GameObject spawnedObject = Instantiate(objectPrefab_hover, spawnPosition, spawnPointTransform.rotation);
             spawnedObject.SetActive(true); // Ensure the prefab is active
@@ -106,8 +106,8 @@ class AudioBasedSpawner2 : MonoBehaviour
         {
             Transform spawnPointTransform = spawnPoints[line];
 
-            Vector3 playerToSpawn = new Vector3(0f, -0.3f*i, 0f);
-            Vector3 spawnPosition = spawnPointTransform.position+playerToSpawn; // Use the spawn point's position       
+            Vector3 offset = new Vector3(0f, -0.3f*i, 0f);
+            Vector3 spawnPosition = spawnPointTransform.position+offset; // Use the spawn point's position       
             
             GameObject spawnedObject = Instantiate(objectPrefab_hover, spawnPosition, spawnPointTransform.rotation);
             spawnedObject.SetActive(true); // Ensure the prefab is active
@@ -164,8 +164,8 @@ class AudioBasedSpawner2 : MonoBehaviour
         {
             Transform spawnPointTransform = spawnPoints[0];
 
-            Vector3 playerToSpawn = new Vector3(0.6f*i, -0.15f*i, 0f);
-            Vector3 spawnPosition = spawnPointTransform.position+playerToSpawn; // Use the spawn point's position       
+            Vector3 offset = new Vector3(0.6f*i, -0.15f*i, 0f);
+            Vector3 spawnPosition = spawnPointTransform.position+offset; // Use the spawn point's position       
             
             GameObject spawnedObject = Instantiate(objectPrefab_hover, spawnPosition, spawnPointTransform.rotation);
             spawnedObject.SetActive(true); // Ensure the prefab is active
@@ -195,8 +195,8 @@ class AudioBasedSpawner2 : MonoBehaviour
         {
             Transform spawnPointTransform = spawnPoints[3];
 
-            Vector3 playerToSpawn = new Vector3(-0.6f*i, -0.15f*i, 0f);
-            Vector3 spawnPosition = spawnPointTransform.position+playerToSpawn; // Use the spawn point's position       
+            Vector3 offset = new Vector3(-0.6f*i, -0.15f*i, 0f);
+            Vector3 spawnPosition = spawnPointTransform.position+offset; // Use the spawn point's position       
             
             GameObject spawnedObject = Instantiate(objectPrefab_hover, spawnPosition, spawnPointTransform.rotation);
             spawnedObject.SetActive(true); // Ensure the prefab is active
@@ -749,8 +749,8 @@ class AudioBasedSpawner2 : MonoBehaviour
         {
             Transform spawnPointTransform = spawnPoints[1];
 
-            Vector3 playerToSpawn = new Vector3(0.3f*i, 0f, 0f);
-            Vector3 spawnPosition = spawnPointTransform.position+playerToSpawn; // Use the spawn point's position                         
+            Vector3 offset = new Vector3(0.3f*i, 0f, 0f);
+            Vector3 spawnPosition = spawnPointTransform.position+offset; // Use the spawn point's position                         
             
             GameObject spawnedObject = Instantiate((i==5) ? objectPrefab_hover_tut : objectPrefab_hover, spawnPosition, spawnPointTransform.rotation);
             spawnedObject.SetActive(true); // Ensure the prefab is active

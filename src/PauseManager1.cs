@@ -57,7 +57,7 @@ public class PauseManager1 : MonoBehaviour
             bool isVisible = !obj.hideFlags.HasFlag(HideFlags.DontSave);
             // Besides particles, spawned targets tagged ButtonUI and ButtonUI_hover are cleared so
             // none stay on screen while paused.
-            bool isParticle =
+            bool hasTag =
                 obj.CompareTag("particle_clicked") ||
                 obj.CompareTag("particle_death") ||
                 obj.CompareTag("ButtonUI")||
@@ -65,7 +65,7 @@ public class PauseManager1 : MonoBehaviour
 
 
 
-            if (isClone && isParticle && inScene && isVisible)
+            if (isClone && hasTag && inScene && isVisible)
             {
                 Destroy(obj);
             }
@@ -125,13 +125,13 @@ public class PauseManager1 : MonoBehaviour
             bool inScene = obj.scene.IsValid();
             bool isVisible = !obj.hideFlags.HasFlag(HideFlags.DontSave);
             // Only particles are removed here; ButtonUI clones are not in this list.
-            bool isParticle =
+            bool hasTag =
                 obj.CompareTag("particle_clicked") ||
                 obj.CompareTag("particle_death");
 
 
 
-            if (isClone && isParticle && inScene && isVisible)
+            if (isClone && hasTag && inScene && isVisible)
             {
                 Destroy(obj);
             }
@@ -169,7 +169,7 @@ public class PauseManager1 : MonoBehaviour
             bool isClone = obj.name.Contains("(Clone)");
             bool inScene = obj.scene.IsValid();
             bool isVisible = !obj.hideFlags.HasFlag(HideFlags.DontSave);
-            bool isParticle =
+            bool hasTag =
                 obj.CompareTag("particle_clicked") ||
                 obj.CompareTag("particle_death") ||
                 obj.CompareTag("ButtonUI") ||
@@ -177,7 +177,7 @@ public class PauseManager1 : MonoBehaviour
 
 
 
-            if (isClone && isParticle && inScene && isVisible)
+            if (isClone && hasTag && inScene && isVisible)
             {
                 Destroy(obj);
             }

@@ -56,11 +56,11 @@ public class PauseManager2 : MonoBehaviour
             bool isVisible = !obj.hideFlags.HasFlag(HideFlags.DontSave);
             // Only particle clones are removed on pause here; spawned ButtonUI targets stay in
             // place.
-            bool isParticle =
+            bool hasTag =
                 obj.CompareTag("particle_clicked") ||
                 obj.CompareTag("particle_death");
 
-            if (isClone && isParticle && inScene && isVisible)
+            if (isClone && hasTag && inScene && isVisible)
             {
                 Destroy(obj);
             }
@@ -120,7 +120,7 @@ public class PauseManager2 : MonoBehaviour
             bool inScene = obj.scene.IsValid();
             bool isVisible = !obj.hideFlags.HasFlag(HideFlags.DontSave);
             // Spawned targets are cleared too, so none carry over into the new run.
-            bool isParticle =
+            bool hasTag =
                 obj.CompareTag("particle_clicked") ||
                 obj.CompareTag("particle_death") ||
                  obj.CompareTag("ButtonUI") ||
@@ -128,7 +128,7 @@ public class PauseManager2 : MonoBehaviour
 
 
 
-            if (isClone && isParticle && inScene && isVisible)
+            if (isClone && hasTag && inScene && isVisible)
             {
                 Destroy(obj);
             }
@@ -166,7 +166,7 @@ public class PauseManager2 : MonoBehaviour
             bool isClone = obj.name.Contains("(Clone)");
             bool inScene = obj.scene.IsValid();
             bool isVisible = !obj.hideFlags.HasFlag(HideFlags.DontSave);
-            bool isParticle =
+            bool hasTag =
                 obj.CompareTag("particle_clicked") ||
                 obj.CompareTag("particle_death") ||
                  obj.CompareTag("ButtonUI") ||
@@ -174,7 +174,7 @@ public class PauseManager2 : MonoBehaviour
 
 
 
-            if (isClone && isParticle && inScene && isVisible)
+            if (isClone && hasTag && inScene && isVisible)
             {
                 Destroy(obj);
             }
