@@ -697,7 +697,7 @@ class AudioBasedSpawner2 : MonoBehaviour
         spawnedObject.transform.localScale = originalScale;
 
         // Update spawn index for the next call
-        spawnIndex = (spawnIndex + 1) % 3; // Cycle through 0, 1, 2
+        spawnIndex = (spawnIndex + 1) % points.Length; // Cycle through 0, 1, 2
     }
 
     public void StartTutorialSpawning()
