@@ -65,7 +65,7 @@ public class Button1 : MonoBehaviour
         if (wasClicked) return;
         wasClicked = true;
 
-        // 1) التفاعل مرة واحدة وإضافة النقاط
+        // التفاعل مرة واحدة وإضافة النقاط
 
 
         scoreManager?.AddScore(score_max);
